@@ -18,7 +18,7 @@ namespace HawgTouch
         /// The path is relative, so the wave file is looked up against the current working
         /// directory, not the executable's folder.
         /// </summary>
-        private static SoundPlayer _sndClick = new SoundPlayer("Sound\\click.wav");
+        private static SoundPlayer _sndClick = new SoundPlayer(Path.Combine("Sound", "click.wav"));
 
         public static bool PlayClicks
         {

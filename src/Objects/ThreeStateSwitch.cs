@@ -157,7 +157,7 @@ namespace HawgTouch.Objects
                         i = j;
                     }
                     else
-                        i = count+1;
+                        break;
                 }
                 reversedStr = reversedStr.Insert(0, c.ToString());
             }
