@@ -57,7 +57,7 @@ namespace HawgTouch
                 p.MaxWorkingSet = p.MaxWorkingSet + 1;
                 p.MinWorkingSet = p.MinWorkingSet + 1;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -161,8 +161,8 @@ namespace HawgTouch
             float percentHeight = 0;
             float percent = 0;
 
-            percentWidth = ((float)size.Width / (float)originalW);
-            percentHeight = ((float)size.Height / (float)originalH);
+            percentWidth = ((float)size.Width / originalW);
+            percentHeight = ((float)size.Height / originalH);
 
             if (percentHeight < percentWidth)
             {
@@ -180,7 +180,7 @@ namespace HawgTouch
 
             Bitmap b = new Bitmap(newWidth, newHeight);
 
-            System.Drawing.Graphics g = Graphics.FromImage(b);
+            Graphics g = Graphics.FromImage(b);
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
             // Draw image with new width and height 
@@ -219,16 +219,13 @@ namespace HawgTouch
             int originalW = imgToResize.Width;
             int originalH = imgToResize.Height;
 
-            float percentWidth = 0;
-            float percentHeight = 0;
-
             // For example, ratio 0.75 on a 64x120 image gives 48x90, truncated toward zero.
             int newWidth = (int)(originalW * ratio);
             int newHeight = (int)(originalH * ratio);
 
             Bitmap b = new Bitmap(newWidth, newHeight);
 
-            System.Drawing.Graphics g = Graphics.FromImage(b);
+            Graphics g = Graphics.FromImage(b);
 
             // Nearest-neighbour keeps magenta key pixels from blending into their neighbours,
             // where bicubic filtering would mix them into off-colour fringes.
