@@ -55,7 +55,7 @@ namespace HawgTouch.Objects
             // images, so they stay the same size.
             if (fltSizePercent < 1.0 || fltSizePercent > 1.0)
             {
-                SizeF factor = new System.Drawing.SizeF(fltSizePercent, fltSizePercent);
+                SizeF factor = new SizeF(fltSizePercent, fltSizePercent);
                 this.Scale(factor);
 
                 ButtonUp = (Bitmap)Helper.ResizeImage(ImageCache.getImage(Helper.GetEXEPath() + strButtonUpImage), fltSizePercent);
@@ -162,10 +162,10 @@ namespace HawgTouch.Objects
                 reversedStr = reversedStr.Insert(0, c.ToString());
             }
 
-            KeyPress up = new KeyPress(strKeyCommand, true);
-            up.Exec();
-            up = new KeyPress(reversedStr, false);
-            up.Exec();
+            KeyPress keyPress = new KeyPress(strKeyCommand, true);
+            keyPress.Exec();
+            keyPress = new KeyPress(reversedStr, false);
+            keyPress.Exec();
             return true;
         }
     }
